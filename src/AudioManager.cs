@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Менедж звуков
+/// </summary>
+public class AudioManager : MonoBehaviour
+{
+    // Use this for initialization
+    void Start () {
+		
+    }
+	
+    // Update is called once per frame
+    void Update () {
+		
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker component for checkpoint objects.
+/// </summary>
+public class CheckPoint : MonoBehaviour
+{
+}

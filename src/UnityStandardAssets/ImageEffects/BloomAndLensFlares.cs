@@ -1,0 +1,21 @@
+using UnityEngine;
+
+namespace UnityStandardAssets.ImageEffects
+{
+	/// <summary>
+	/// Explicit values 0–2 stay fixed even if members move.
+	/// </summary>
+	public enum LensflareStyle34
+	{
+		Ghosting = 0,
+		Anamorphic = 1,
+		Combined = 2,
+	}
+
+	public enum TweakMode34
+	{
+		Basic = 0,
+		Complex = 1,
+	}
+
+}
