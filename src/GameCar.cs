@@ -65,7 +65,7 @@ public class GameCar : MonoBehaviour
 			checkPoints.Add(coll.GetComponent<CheckPoint>());
 			CheckPointsAmount ++;
 
-            if (playerType == PlayerType.Human)
+            if (playerType == PlayerType.Player)
             {
 	            // Only the human car advances the mission's checkpoint counter; bots track
 	            // progress locally.
@@ -105,9 +105,9 @@ public class GameCar : MonoBehaviour
 		    wheel.forwardFrictionCurve.stiffness += wheel.forwardFrictionCurve.stiffness *
 		                                      curPlayerData.First(x => x.upgradeType == CarPropertyType.Tires).Multiplier *
 		                                      GetUpgradeLevel(isAi, curCarProps,CarPropertyType.Tires);
-		    // Sideways stiffness is built from the forward value already raised above, so the
-		    // boost applies twice over.
-		    wheel.sidewaysFrictionCurve.stiffness = wheel.forwardFrictionCurve.stiffness + wheel.forwardFrictionCurve.stiffness *
+		    // Sideways stiffness is raised from its own value, the same way as the forward one
+		    // above.
+		    wheel.sidewaysFrictionCurve.stiffness += wheel.sidewaysFrictionCurve.stiffness *
 		                                            curPlayerData.First(x => x.upgradeType == CarPropertyType.Tires).Multiplier *
 		                                            GetUpgradeLevel(isAi, curCarProps,CarPropertyType.Tires);
 	    }

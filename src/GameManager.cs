@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using DLCSystem;
-using DLCSystem.Utility;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -96,7 +95,7 @@ public class GameManager : MonoBehaviour
         }
         
         MissionManager.Instance.Init();
-        if (DataContainer.instance.playerData.CurrentGameMode == GameMode.TimeMode)
+        if (DataContainer.instance.playerData.CurrentGameMode == GameMode.Time)
             TimeModeManager.Instance.Init();
         else
             RivalsModeManager.Instance.Init();
@@ -297,7 +296,7 @@ public class GameManager : MonoBehaviour
         var progress = map.mapProgress.First(x =>
             x.carType == DataContainer.instance.playerData.CurrentCarCategory);
         Debug.Log("000000000000000000000000000000");
-        if (DataContainer.instance.playerData.CurrentGameMode == GameMode.TimeMode)
+        if (DataContainer.instance.playerData.CurrentGameMode == GameMode.Time)
         {
             Debug.Log("TIME");
             if (progress.TimeModeProgress == DataContainer.instance.playerData.CurrentMission)

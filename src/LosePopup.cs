@@ -43,18 +43,18 @@ public class LosePopup : PopupPanel
     {
         base.OnEnable();
 
-        if (DataContainer.instance.playerData.CurrentGameMode == GameMode.TimeMode)
+        if (DataContainer.instance.playerData.CurrentGameMode == GameMode.Time)
         {
             timeModeContainer.SetActive(true);
             curTimeTime.text = TimeModeManager.FormatTime(MissionManager.Instance.currentMission.timeLimit - TimeModeManager.Instance.Timer);
             rewardLabel.text = (StaticData.GetTimeModeReward(DataContainer.instance.playerData.CurrentMission, false)).ToString();
             // Gold is granted and saved every time the popup is enabled, so reopening it pays
             // again.
-            DataContainer.instance.playerData.Gold += StaticData.GetTimeModeReward(DataContainer.instance.playerData.CurrentMission, true);
+            DataContainer.instance.playerData.Gold += StaticData.GetTimeModeReward(DataContainer.instance.playerData.CurrentMission, false);
 
-            // The doubled-reward path pays this same amount a second time, so the total becomes
-            // twice the base.
-            reward = (int)StaticData.GetTimeModeReward(DataContainer.instance.playerData.CurrentMission, true);
+            // A loss pays the loss amount; the doubled-reward path pays it a second time, so the
+            // total becomes twice the base.
+            reward = (int)StaticData.GetTimeModeReward(DataContainer.instance.playerData.CurrentMission, false);
         }
         else
         {

@@ -8,7 +8,7 @@ public class PopupPanel : MonoBehaviour
 {
     [SerializeField] internal Button[] _closeButtons;
 
-    public virtual void Open(bool show)
+    public virtual void Open(bool show = true)
     {
         gameObject.SetActive(show);
     }

@@ -40,8 +40,8 @@ public class RivalsModeLevelButton : MonoBehaviour
 
     private void OnEnable()
     {
-        // OnEnable takes the id from the parent and grandparent, one level higher than Init.
-        int _id = 3 * transform.parent.parent.GetSiblingIndex() + transform.parent.GetSiblingIndex();
+        // OnEnable takes the id the same way as Init, from this object and its parent.
+        int _id = 3 * transform.parent.GetSiblingIndex() + transform.GetSiblingIndex();
         _levelButton.interactable = GetLevelUnlock(_id);
         _rivalName.text = "Ololo " + (_id + 1);
         _lockImage.enabled = !GetLevelUnlock(_id);

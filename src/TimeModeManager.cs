@@ -83,8 +83,8 @@ public class TimeModeManager : MonoBehaviour
     {
         TestTimer += Time.deltaTime;
         testTimerLabel.text = FormatTime(TestTimer);
-        // The countdown only runs in Mission mode while Go is set.
-        if (DataContainer.instance.playerData.CurrentGameMode == GameMode.Mission && GameManager.Instance.Go)
+        // The countdown only runs in Time mode while Go is set.
+        if (DataContainer.instance.playerData.CurrentGameMode == GameMode.Time && GameManager.Instance.Go)
         {
             Timer -= Time.deltaTime;
             GuiManager.Instance.timeLabel.text = FormatTime(_timer);

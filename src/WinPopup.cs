@@ -90,7 +90,7 @@ public class WinPopup : PopupPanel
 		base.OnEnable();
 		// Elapsed time is timeLimit minus the time left on the timer, e.g. 120 - 35 = 85 s. A
 		// stored best of 0 means no record yet, so the first win always sets it.
-		if (DataContainer.instance.playerData.CurrentGameMode == GameMode.TimeMode)
+		if (DataContainer.instance.playerData.CurrentGameMode == GameMode.Time)
 		{
 			Debug.Log(GetBestTime());
 			Debug.Log(MissionManager.Instance.currentMission.timeLimit - TimeModeManager.Instance.Timer);
@@ -105,9 +105,9 @@ public class WinPopup : PopupPanel
 			_bestTime.text = TimeModeManager.FormatTime(GetBestTime());
 			// The gold is credited here each time the popup opens. The same amount is kept in
 			// reward so a watched ad can add it a second time.
-			RewardLabel.text = StaticData.GetTimeModeReward(DataContainer.instance.playerData.CurrentMission, isWin: true).ToString();
-			DataContainer.instance.playerData.Gold += (int)StaticData.GetTimeModeReward(DataContainer.instance.playerData.CurrentMission, isWin: true);
-			reward = (int)StaticData.GetTimeModeReward(DataContainer.instance.playerData.CurrentMission, isWin: true);
+			RewardLabel.text = StaticData.GetTimeModeReward(DataContainer.instance.playerData.CurrentMission, win: true).ToString();
+			DataContainer.instance.playerData.Gold += (int)StaticData.GetTimeModeReward(DataContainer.instance.playerData.CurrentMission, win: true);
+			reward = (int)StaticData.GetTimeModeReward(DataContainer.instance.playerData.CurrentMission, win: true);
 			Debug.Log("WIN GOLD TIME");
 		}
 		else
