@@ -65,8 +65,9 @@ public static class Scenes
         menu.chooseTimeModeLevels = TimeLevelsScreen(ui);
         menu.chooseRivalModeLevels = RivalLevelsScreen(ui);
 
-        EarnButton(ui);
-        RewardSpinUIHandler spinPanel = SpinPanel(ui);
+        // The earn button and the wheel sit in the garage: the wheel's discount goes to its next purchase.
+        EarnButton(menu.garageScreen.transform);
+        RewardSpinUIHandler spinPanel = SpinPanel(menu.garageScreen.transform);
         Transform links = Obj("URLButtons", ui).transform;
         URLButton url = links.gameObject.AddComponent<URLButton>();
         Btn("MoreGames", links, url.FreeGamesBtn);
