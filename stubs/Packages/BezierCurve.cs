@@ -14,14 +14,10 @@ public class BezierCurve : MonoBehaviour
 
     /// <summary>
     /// The world-space point of the curve at t (clamped to 0..1): 0 is the first control point,
-    /// 1 the last. Throws when the curve has no control points.
+    /// 1 the last.
     /// </summary>
     public Vector3 GetPointAt(float t)
     {
-        if (points == null || points.Length == 0)
-        {
-            throw new System.InvalidOperationException("BezierCurve '" + name + "' has no control points.");
-        }
         t = Mathf.Clamp01(t);
 
         // De Casteljau: repeatedly interpolate between neighbours until one point remains.

@@ -36,7 +36,7 @@ public class RCC_CarControllerV3 : MonoBehaviour
     /// <summary>Whether the differential is locked.</summary>
     public bool diffLock;
 
-    /// <summary>Every wheel of the car; filled from the children on Awake when left empty.</summary>
+    /// <summary>Every wheel of the car.</summary>
     public RCC_WheelCollider[] allWheelColliders;
 
     /// <summary>Front left wheel.</summary>
@@ -50,15 +50,4 @@ public class RCC_CarControllerV3 : MonoBehaviour
 
     /// <summary>Rear right wheel.</summary>
     public RCC_WheelCollider RearRightWheelCollider;
-
-    /// <summary>
-    /// Collects the wheels below the car when none were set, so allWheelColliders is never null.
-    /// </summary>
-    private void Awake()
-    {
-        if (allWheelColliders == null || allWheelColliders.Length == 0)
-        {
-            allWheelColliders = GetComponentsInChildren<RCC_WheelCollider>(true);
-        }
-    }
 }

@@ -14,21 +14,10 @@ public class RCC_WheelCollider : MonoBehaviour
     /// <summary>Sideways (lateral) friction curve; a field, so its stiffness can be changed in place.</summary>
     public WheelFrictionCurve sidewaysFrictionCurve = NewCurve();
 
-    /// <summary>
-    /// The WheelCollider on the same object; one is added when the object has none, as the
-    /// required component would be.
-    /// </summary>
+    /// <summary>The WheelCollider on the same object.</summary>
     public WheelCollider wheelCollider
     {
-        get
-        {
-            WheelCollider wc = GetComponent<WheelCollider>();
-            if (wc == null)
-            {
-                wc = gameObject.AddComponent<WheelCollider>();
-            }
-            return wc;
-        }
+        get { return GetComponent<WheelCollider>(); }
     }
 
     /// <summary>A curve with stiffness 1, the neutral grip.</summary>

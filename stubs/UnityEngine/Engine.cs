@@ -3,10 +3,12 @@
 // name on the runtime type, most-derived declaration first, whatever their access.
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -43,6 +45,30 @@ namespace UnityEngine
         private static AsyncOperation pendingOperation;
         private static int frame;
 
+        /// <summary>
+        /// Async callbacks posted from other threads (a WebClient's events) run on the main thread
+        /// during the next frame, as with the engine's own synchronization context.
+        /// </summary>
+        private class MainThreadContext : SynchronizationContext
+        {
+            private readonly ConcurrentQueue<(SendOrPostCallback, object)> posted = new ConcurrentQueue<(SendOrPostCallback, object)>();
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                posted.Enqueue((d, state));
+            }
+
+            public void Run()
+            {
+                while (posted.TryDequeue(out (SendOrPostCallback callback, object state) item))
+                {
+                    item.callback(item.state);
+                }
+            }
+        }
+
+        private static readonly MainThreadContext mainThread = new MainThreadContext();
+
         /// <summary>Exceptions thrown by messages, logged and kept as the engine does.</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
 
@@ -66,6 +92,7 @@ namespace UnityEngine
             }
             ActiveScene = name;
             int first = Live.Count;
+            SynchronizationContext.SetSynchronizationContext(mainThread);
             building++;
             try
             {
@@ -94,6 +121,8 @@ namespace UnityEngine
         public static void Frame(float step)
         {
             frame++;
+            SynchronizationContext.SetSynchronizationContext(mainThread);
+            mainThread.Run();
             Time.unscaledDeltaTime = step;
             Time.deltaTime = step * Time.timeScale;
             Time.time += Time.deltaTime;
