@@ -378,15 +378,14 @@ public static class Scenes
         RCC_Camera follow = Add<RCC_Camera>("FollowCamera");
         CameraRotateAround rotator = follow.gameObject.AddComponent<CameraRotateAround>();
         rotator.enabled = false;
-        RCC_CameraOrbit orbit = Add<RCC_CameraOrbit>("OrbitCamera");
+        Add<RCC_CameraOrbit>("OrbitCamera");
+        // CameraManager.Awake finds both cameras and takes the rotator from the follow camera.
         CameraManager cameras = Add<CameraManager>("CameraManager");
-        cameras.cameras = new GameCamera[] { follow, orbit };
-        Set(cameras, "_rotator", rotator);
 
         MissionManager missions = Add<MissionManager>("MissionManager");
         missions.gameMissions = Enumerable.Range(1, MissionCount).Select(m => Mission(m, missions.transform)).ToList();
         TimeModeManager timeMode = Add<TimeModeManager>("TimeModeManager");
-        Add<RivalsModeManager>("RivalsModeManager").rivals = new List<GameCar>();
+        Add<RivalsModeManager>("RivalsModeManager");
         SpawnManager spawn = Add<SpawnManager>("SpawnManager");
         spawn.carsList = data.carsData.cars
             .SelectMany(category => category.cars.Select(car => CarPrefab(car.CarKey, category.carType)))
