@@ -12,12 +12,10 @@ namespace UnityEngine
         public float mass = 1f;
         public float drag;
         public bool freezeRotation;
-        public bool isKinematic;
     }
 
     public class Collider : Component
     {
-        public bool isTrigger;
     }
 
     public class BoxCollider : Collider
@@ -27,7 +25,6 @@ namespace UnityEngine
     public class WheelCollider : Collider
     {
         public float brakeTorque;
-        public float motorTorque;
         public float mass = 20f;
     }
 
@@ -40,7 +37,6 @@ namespace UnityEngine
     {
         public bool loop;
         public float pitch = 1f;
-        public float volume = 1f;
 
         public bool isPlaying { get; private set; }
 
@@ -61,18 +57,6 @@ namespace UnityEngine
         public float emissionRate = 10f;
         public float startSpeed = 5f;
         public float startSize = 1f;
-
-        public bool isPlaying { get; private set; }
-
-        public void Play()
-        {
-            isPlaying = true;
-        }
-
-        public void Stop()
-        {
-            isPlaying = false;
-        }
     }
 
     public class Camera : Behaviour
@@ -118,12 +102,6 @@ namespace UnityEngine
         public AnimationCurve(params Keyframe[] keys)
         {
             this.keys = keys;
-        }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float slope = (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
         }
 
         public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)

@@ -125,7 +125,6 @@ namespace UnityEngine
             mainThread.Run();
             Time.unscaledDeltaTime = step;
             Time.deltaTime = step * Time.timeScale;
-            Time.time += Time.deltaTime;
             // What this frame creates starts at once but gets its first Update next frame.
             List<MonoBehaviour> updating = behaviours.ToList();
             for (int i = 0; i < behaviours.Count; i++)
@@ -203,7 +202,6 @@ namespace UnityEngine
             pendingOperation = null;
             building = 0;
             Time.timeScale = 1f;
-            Time.time = 0f;
             ActiveScene = string.Empty;
         }
 
@@ -466,11 +464,6 @@ namespace UnityEngine
             return routine.handle;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            routines.RemoveAll(r => r.owner == owner);
-        }
-
         private static void RunCoroutines()
         {
             foreach (Routine routine in routines.ToList())
@@ -526,7 +519,7 @@ namespace UnityEngine
         }
 
         /// <summary>Clones the whole hierarchy; references into it point at the clones.</summary>
-        internal static T Clone<T>(T original, Vector3? position, Quaternion? rotation, Transform parent) where T : Object
+        internal static T Clone<T>(T original, Vector3? position, Quaternion? rotation) where T : Object
         {
             GameObject source = original as GameObject ?? (original as Component).gameObject;
             var map = new Dictionary<Object, Object>();
@@ -543,10 +536,6 @@ namespace UnityEngine
                     }
                 }
                 copy.name = source.name + "(Clone)";
-                if (parent != null)
-                {
-                    copy.transform.SetParent(parent, false);
-                }
                 if (position.HasValue)
                 {
                     copy.transform.position = position.Value;

@@ -60,25 +60,15 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return Engine.Clone(original, null, null, null);
+            return Engine.Clone(original, null, null);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return Engine.Clone(original, position, rotation, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return Engine.Clone(original, null, null, parent);
+            return Engine.Clone(original, position, rotation);
         }
 
         public static void Destroy(Object obj)
-        {
-            Engine.QueueDestroy(obj);
-        }
-
-        public static void Destroy(Object obj, float t)
         {
             Engine.QueueDestroy(obj);
         }
@@ -114,10 +104,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -149,11 +135,6 @@ namespace UnityEngine
                 return !destroyed && !isAsset && activeSelfFlag
                        && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
             }
-        }
-
-        public bool CompareTag(string value)
-        {
-            return tag == value;
         }
 
         public void SetActive(bool value)
@@ -243,11 +224,6 @@ namespace UnityEngine
         {
             get { return _gameObject.tag; }
             set { _gameObject.tag = value; }
-        }
-
-        public bool CompareTag(string value)
-        {
-            return tag == value;
         }
 
         public T GetComponent<T>()
@@ -344,11 +320,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return Engine.StartCoroutine(this, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this);
         }
     }
 

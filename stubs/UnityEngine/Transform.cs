@@ -53,25 +53,9 @@ namespace UnityEngine
             set { rotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return localRotation.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
         }
 
         public Vector3 TransformPoint(Vector3 point)
@@ -121,15 +105,6 @@ namespace UnityEngine
             return _parent == null ? 0 : _parent.children.IndexOf(this);
         }
 
-        public void SetSiblingIndex(int index)
-        {
-            if (_parent != null)
-            {
-                _parent.children.Remove(this);
-                _parent.children.Insert(index, this);
-            }
-        }
-
         /// <summary>A child by name, or a path of names separated by '/'.</summary>
         public Transform Find(string path)
         {
@@ -162,18 +137,6 @@ namespace UnityEngine
             {
                 rotation = Quaternion.LookRotation(direction, Vector3.up);
             }
-        }
-
-        public void Rotate(Vector3 eulers)
-        {
-            localRotation = localRotation * Quaternion.Euler(eulers);
-        }
-
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion turn = Quaternion.AngleAxis(angle, axis);
-            position = point + turn * (position - point);
-            rotation = turn * rotation;
         }
     }
 

@@ -8,8 +8,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    public delegate void UnityAction<T0>(T0 arg0);
-
     public abstract class UnityEventBase
     {
     }
@@ -22,11 +20,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call)
         {
             calls.Add(call);
-        }
-
-        public void RemoveListener(UnityAction call)
-        {
-            calls.Remove(call);
         }
 
         public void RemoveAllListeners()
@@ -42,30 +35,6 @@ namespace UnityEngine.Events
             }
         }
     }
-
-    [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        private readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-
-        public void AddListener(UnityAction<T0> call)
-        {
-            calls.Add(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            calls.Clear();
-        }
-
-        public void Invoke(T0 arg0)
-        {
-            foreach (UnityAction<T0> call in calls.ToArray())
-            {
-                call(arg0);
-            }
-        }
-    }
 }
 
 namespace UnityEngine.UI
@@ -77,7 +46,6 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public Sprite sprite;
         public float fillAmount = 1f;
     }
 
@@ -98,14 +66,13 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        public float minValue;
         public float maxValue = 1f;
         [SerializeField] private float m_Value;
 
         public float value
         {
             get { return m_Value; }
-            set { m_Value = Mathf.Clamp(value, minValue, maxValue); }
+            set { m_Value = Mathf.Clamp(value, 0f, maxValue); }
         }
     }
 }
