@@ -121,8 +121,9 @@ public class LosePopup : PopupPanel
         
     }
 
-    public void OnDisable()
+    internal override void OnDisable()
     {
+        base.OnDisable();
         GMHZ_Show.IncentivizedComplited -= GiveReward;
     }
 }

@@ -182,8 +182,9 @@ public class WinPopup : PopupPanel
 	
 	
 	
-	public void OnDisable()
+	internal override void OnDisable()
 	{
+		base.OnDisable();
 		MIBEVO_Show.IncentivizedComplited -= GiveReward;
 	}
 

@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using VALRABEX.Plugins.RewardSpin;
 using Xunit;
 
 public class RaceTests : GameTest
@@ -269,6 +270,18 @@ public class RaceTests : GameTest
         Progress.TimeModeProgress = 19;
         Race("Map1Level20", "wait 7.1", "enter Finish20", "wait 1.1", "tap NextMission");
         Assert.Equal("Menu", Engine.ActiveScene);
+    }
+
+    [Theory]
+    [InlineData("wait 8", "enter Finish1", "wait 1.1", "tap WinMenu")]
+    [InlineData("wait 69", "tap LoseMenu")]
+    public void LeavingTheWinOrLosePopupRestartsTimeSoTheWheelLands(params string[] end)
+    {
+        Start();
+        Race("Map1Level1", end);
+        Run("wait 0.5", "tap Map1", "tap Garage", "tap SpinWheelButton", "tap Spin", "wait 6");
+        int won = RewardSpinScript.instance.rewardCount;
+        Assert.Equal(("You won " + won + "% discount", "(-" + won + "%)"), (Label("SpinWinTitle"), Label("CarDiscount")));
     }
 
     [Fact]
