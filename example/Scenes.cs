@@ -494,7 +494,7 @@ public static class Scenes
     {
         PausePopup pause = Add<PausePopup>("PausePopup", ui, false);
         Transform p = pause.transform;
-        Set(pause, "_closeButtons", new Button[0]);
+        Set(pause, "_closeButtons", new[] { Btn("PauseClose", p) });
         Set(pause, "_resumeButton", Btn("Resume", p));
         Set(pause, "_menuButton", Btn("PauseMenu", p));
         Set(pause, "_settings", Btn("PauseSettings", p));

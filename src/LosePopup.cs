@@ -108,7 +108,7 @@ public class LosePopup : PopupPanel
         {
             var t = curTime / money_anim_time;
 
-            gold = (int)(reward * t);
+            gold = reward + (int)(reward * t);
 
             rewardLabel.text = gold.ToString();
 

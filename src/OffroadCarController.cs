@@ -148,6 +148,13 @@ public class OffroadCarController : MonoBehaviour
         {
             rcc.diffLock = true;
             diffLock = true;
+            // Engaging the lock lifts the bog-down that dirt sets while no aid is on; low gear
+            // keeps its own values.
+            if (!lowGear)
+            {
+                rcc.engineTorque = originalPower;
+                rcc.maxspeed = originalMaxSpeed;
+            }
         }
     }
 

@@ -13,8 +13,9 @@ public class PausePopup : PopupPanel
 
     public PopupPanel SettingsPopup => _settingsPopup;
 
-    private void Start()
+    internal override void Start()
     {
+        base.Start();
         _menuButton.onClick.AddListener(() => GameManager.Instance.ToMenu());
         _resumeButton.onClick.AddListener(() => Open(false));
         _rateUsButton.onClick.AddListener(() => TalroDor.VSRATE.RateUsManager.self.ShowForcedRateUsMessage(true));

@@ -2,11 +2,13 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Base for popups: any active popup freezes game time and closing it resumes time.
+/// Base for popups: any active popup freezes game time and closing the last open one resumes time.
 /// </summary>
 public class PopupPanel : MonoBehaviour
 {
     [SerializeField] internal Button[] _closeButtons;
+
+    private static int _openPopups;
 
     public virtual void Open(bool show = true)
     {
@@ -24,14 +26,17 @@ public class PopupPanel : MonoBehaviour
     internal virtual void OnEnable()
     {
         Debug.Log("Time.timeScale = 0;");
-        // Sets timeScale rather than counting popups, so closing any one popup resumes time even
-        // if another is still open.
+        // Open popups are counted, so closing one while another is still open keeps time stopped.
+        _openPopups++;
         Time.timeScale = 0;
     }
 
     internal virtual void OnDisable()
     {
         Debug.Log("Time.timeScale = 1;");
-        Time.timeScale = 1;
+        if (--_openPopups == 0)
+        {
+            Time.timeScale = 1;
+        }
     }
 }

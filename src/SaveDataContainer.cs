@@ -24,15 +24,15 @@ public class SaveDataContainer : MonoBehaviour
     public void Save()
     {
         Debug.Log("!!!!!!!!!!!!!!!!!");
+        if (DataContainer.instance == null)
+        {
+            return;
+        }
 
         using (var file = File.Create(Application.persistentDataPath + SavePath))
         {
             BinaryFormatter bf = new BinaryFormatter();
             Debug.Log("<b>File saved at: </b>" + Application.persistentDataPath + SavePath);
-            if (DataContainer.instance == null)
-            {
-                return;
-            }
 
             SaveData data = new SaveData
             {

@@ -172,7 +172,7 @@ public class WinPopup : PopupPanel
 		while (time < money_anim_time)
 		{
 			float frame_normalized = time / money_anim_time;
-			display_money = (int)(reward * frame_normalized);
+			display_money = reward + (int)(reward * frame_normalized);
 			RewardLabel.text = display_money.ToString();
 			time += 0.01f;
 			yield return null;

@@ -121,7 +121,7 @@ public class DlcTests : GameTest, IDisposable
         map2.CancelDownload();
         Assert.True(Until(() => Label("Map2Bytes") == "Canceled"));
         Assert.Equal("0 %", Label("Map2ProgressText"));
-        Assert.True(Shows("Map2Download"));
+        Assert.True(Shows("Map2Download") && !File.Exists(Manager.GetDLCPath("map2bundle")));
     }
 
     [Fact]

@@ -174,6 +174,8 @@ public class RaceTests : GameTest
         Assert.All(splashes, s => Assert.True(s.color.a < 0.01f));
         Run("wait 0.5");
         Assert.Contains(splashes, s => s.color.a > 0f);
+        Run("tap DiffLock", "wait 0.1");
+        Assert.Equal((2000f, 130f), (rcc.engineTorque, rcc.maxspeed));
         Run("exit DirtZone", "wait 2");
         Assert.Equal((2000f, 130f), (rcc.engineTorque, rcc.maxspeed));
         Assert.True(Car.OffroadController.dirtParaicles.All(p => !p.enableEmission) && splashes.All(s => s.color.a < 0.01f));
@@ -211,7 +213,9 @@ public class RaceTests : GameTest
         Assert.True(!RCC_Settings.instance.useSteeringWheelForSteering && Lit("ArrowsOn") && !Lit("WheelOn"));
         Run("tap SteeringWheel");
         Assert.True(RCC_Settings.instance.useSteeringWheelForSteering && !Lit("ArrowsOn") && Lit("WheelOn"));
-        Run("tap SettingsClose", "tap Resume", "wait 2");
+        Run("tap SettingsClose", "wait 2");
+        Assert.Equal((0f, timer, true), (Time.timeScale, Label("Timer"), Shows("Resume")));
+        Run("tap PauseClose", "wait 2");
         Assert.True(Time.timeScale == 1f && !Shows("Resume") && Label("Timer") != timer);
         Run("tap Pause", "tap PauseMenu");
         Assert.Equal(("Menu", 1f), (Engine.ActiveScene, Time.timeScale));
@@ -260,7 +264,7 @@ public class RaceTests : GameTest
         Start();
         Race();
         Run("enter Finish1", "wait 1.1", "tap WinDoubleReward");
-        Assert.True(int.Parse(Label("WinReward")) < 4000 && !Shows("WinDoubleReward"));
+        Assert.True(int.Parse(Label("WinReward")) is > 4000 and < 8000 && !Shows("WinDoubleReward"));
         GMHZ_Show.Instance.ShowIncentivized();
         Run("wait 4", "tap WinRateUs");
         Assert.Equal(("8000", 8000f, true), (Label("WinReward"), Data.Gold, Shows("RateUsButton")));

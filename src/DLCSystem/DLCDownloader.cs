@@ -168,6 +168,7 @@ namespace DLCSystem
             if (cancelled)
             {
                 Debug.Log("Canceled");
+                File.Delete(Path.Combine(savePath,fileName));
                 downloading = false;
                 finished = true;
             }
@@ -185,6 +186,7 @@ namespace DLCSystem
             {
             
                 Debug.Log("Download error! Info: " + e.Error);
+                downloading = false;
                 File.Delete(Path.Combine(savePath,fileName));
                 if (downloadButton != null)
                 {
@@ -201,7 +203,7 @@ namespace DLCSystem
 
         void client_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
         {
-            progress = (e.BytesReceived * 100) / e.TotalBytesToReceive;
+            progress = e.TotalBytesToReceive > 0 ? (e.BytesReceived * 100) / e.TotalBytesToReceive : 0;
             bytes = (e.BytesReceived / 1000).ToString() + " / " + (e.TotalBytesToReceive / 1000).ToString();
         }
 
@@ -265,7 +267,7 @@ namespace DLCSystem
         {
             if (progressBar != null)
             {
-                progressBar.value = 1;
+                progressBar.value = 100;
             }
             if (progressText != null)
             {

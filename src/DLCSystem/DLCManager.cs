@@ -140,7 +140,7 @@ namespace DLCSystem
                 {
                     if (b)
                     {
-                        LoadSceneFromDLC(dlcName);
+                        LoadSceneFromDLC(dlcName, progressAction);
                     }
                 }));
                 return true;

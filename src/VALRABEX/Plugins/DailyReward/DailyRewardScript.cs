@@ -163,13 +163,12 @@ namespace VALRABEX.Plugins.DailyReward
         }
 
         /// <summary>
-        /// Subscribing here and unsubscribing in OnDisable means a finished rewarded video only
-        /// grants gold while this object is enabled.
+        /// The extra reward subscribes when its own ad is shown and unsubscribes once paid or in
+        /// OnDisable, so other finished rewarded videos grant no gold here.
         /// </summary>
         private void OnEnable()
         {
             Debug.Log("DAILY REWARD ENABLE ");
-            GMHZ_Show.IncentivizedComplited += GiveAdditionalDailyReward;
         }
 
         private void OnDisable()
@@ -293,6 +292,7 @@ namespace VALRABEX.Plugins.DailyReward
 		[ContextMenu("GIVE ADD REwARD")]
 		public void GiveAdditionalDailyReward()
 		{
+            GMHZ_Show.IncentivizedComplited -= GiveAdditionalDailyReward;
             _additionalRewardButton.gameObject.SetActive(false);
             _additionalRewardButton.interactable = false;
             __additionalRewardImage.enabled = false;
@@ -316,6 +316,7 @@ namespace VALRABEX.Plugins.DailyReward
 		{
 			if(block == false)
 			{
+                GMHZ_Show.IncentivizedComplited += GiveAdditionalDailyReward;
                 GMHZ_Show.Instance.ShowIncentivized();
                 _additionalRewardButton.interactable = false;
                 __additionalRewardImage.enabled = false;

@@ -53,7 +53,7 @@ namespace VALRABEX.Plugins.RewardSpin
             spinning = false;
             // Each segment spans 360 degrees divided by the reward count; 8 rewards give 45
             // degrees.
-            anglePerItem = 360 / RewardSpinScript.instance.spinWheelSetup.rewardsList.Length;
+            anglePerItem = 360f / RewardSpinScript.instance.spinWheelSetup.rewardsList.Length;
         }
 
         public void StartSpin()
