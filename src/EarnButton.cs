@@ -60,10 +60,10 @@ public class EarnButton : MonoBehaviour
     private void OnDisable()
     {
         Debug.Log("DISABLE");
-        Unscribe();
+        Unsubscribe();
     }
 
-    public void Unscribe()
+    public void Unsubscribe()
     {
         GMHZ_Show.IncentivizedComplited -= GiveReward;
         subscribe = false;
@@ -91,7 +91,7 @@ public class EarnButton : MonoBehaviour
         {
             // While the spin panel is open the reward handler is detached, so an ad finished there
             // pays nothing here.
-            Unscribe();
+            Unsubscribe();
             earnButton.interactable = false;
             earnImage.enabled = false;
             // Assumes the button has at least three children; fewer would throw.

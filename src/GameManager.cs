@@ -109,10 +109,10 @@ public class GameManager : MonoBehaviour
             GuiManager.Instance.diffLockOffButton);
         
         // The countdown starts 2 s after Init.
-        Invoke("StartCowntdown", 2f);
+        Invoke("StartCountdown", 2f);
     }
 
-    void StartCowntdown()
+    void StartCountdown()
     {
         // Both cameras are off and the rotator is on while the countdown runs. Countdown switches
         // back to the follow camera.

@@ -226,7 +226,7 @@ public class GarageScreen : MenuScreen
     public void UpdateIndicators(CarProps car)
     {
         foreach (PropertyIndicator ind in _indicators)
-            ind.UpdateIndacator(car);
+            ind.UpdateIndicator(car);
     }
 
     /// <summary>

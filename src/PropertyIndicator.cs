@@ -55,7 +55,7 @@ public class PropertyIndicator : MonoBehaviour
     /// Value = base + level * step, e.g. base 300, level 2, step 20 gives 340 out of 560 for
     /// Engine.
     /// </summary>
-    public void UpdateIndacator(CarProps car)
+    public void UpdateIndicator(CarProps car)
     {
         Value = car.carProperties.First(x => x.propertyType == PropertyType).BaseValue + GetUpgradeValue(car);
     }

@@ -12,7 +12,7 @@ namespace VALRABEX.Plugins.DailyReward
 
 		public DailyRewardUIHandler dailyRewardUIHandler;
 
-		public static bool isDailyRewardAvaliable;
+		public static bool isDailyRewardAvailable;
 
 		public DateTime now;
 
@@ -201,7 +201,7 @@ namespace VALRABEX.Plugins.DailyReward
 			// 1.
 			if (timeSpan.TotalDays == 1.0 && isDailyRewardClaimed)
 			{
-				isDailyRewardAvaliable = true;
+				isDailyRewardAvailable = true;
 
 				isDailyRewardClaimed = false;
 			}
@@ -209,26 +209,26 @@ namespace VALRABEX.Plugins.DailyReward
 			{
 				if (!isDailyRewardClaimed)
 				{
-					isDailyRewardAvaliable = true;
+					isDailyRewardAvailable = true;
 				}
 				else
 				{
-					isDailyRewardAvaliable = false;
+					isDailyRewardAvailable = false;
 				}
 			}
 			else
 			{
 				num = (rewardDaysCount = 1);
-				isDailyRewardAvaliable = true;
+				isDailyRewardAvailable = true;
 			}
 			// On streak day 1, a "forDailyReward" value below 2 is reset to 0 and hides the
 			// reward, whichever branch ran above.
 			if (num == 1 && PlayerPrefs.GetInt("forDailyReward", 0) < 2)
 			{
 				PlayerPrefs.SetInt("forDailyReward", 0);
-				isDailyRewardAvaliable = false;
+				isDailyRewardAvailable = false;
 			}
-			return isDailyRewardAvaliable;
+			return isDailyRewardAvailable;
 		}
 
 		public void ApplyReward()

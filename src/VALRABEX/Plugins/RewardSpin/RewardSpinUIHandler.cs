@@ -97,7 +97,7 @@ namespace VALRABEX.Plugins.RewardSpin
             return;
         }
 
-        private void Unscribe()
+        private void Unsubscribe()
         {
             Debug.Log("РУЛЕТКА ОТПИСКА");
             _subscribe = false;
@@ -112,7 +112,7 @@ namespace VALRABEX.Plugins.RewardSpin
         private void OnDisable()
         {
             _subscribe = false;
-            Unscribe();
+            Unsubscribe();
         }
 
         void Update()
