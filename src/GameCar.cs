@@ -83,9 +83,9 @@ public class GameCar : MonoBehaviour
     /// </summary>
     public void Init(bool isAi)
     {
-	    var offroad = GetComponent<RCC_CarControllerV3>();
+	    var carController = GetComponent<RCC_CarControllerV3>();
 
-	    var curPlayerData = DataContainer.instance.playerData.upgradeData.upgradeSettings;
+	    var upgradeSettings = DataContainer.instance.playerData.upgradeData.upgradeSettings;
 
 	    // Both lookups use First, so a missing category or car key throws rather than falling
 	    // back.
@@ -94,21 +94,21 @@ public class GameCar : MonoBehaviour
 
 	    // Torque grows by base * multiplier * level; with multiplier 0.1 and level 3, 100 becomes
 	    // 130.
-	    offroad.engineTorque += offroad.engineTorque * curPlayerData.First(x=>x.upgradeType == CarPropertyType.Engine).Multiplier 
+	    carController.engineTorque += carController.engineTorque * upgradeSettings.First(x=>x.upgradeType == CarPropertyType.Engine).Multiplier 
 	                            * GetUpgradeLevel(isAi, curCarProps, CarPropertyType.Engine);
-	    offroad.brakeTorque += offroad.brakeTorque * curPlayerData.First(x=>x.upgradeType == CarPropertyType.Brakes).Multiplier 
+	    carController.brakeTorque += carController.brakeTorque * upgradeSettings.First(x=>x.upgradeType == CarPropertyType.Brakes).Multiplier 
 	                           * GetUpgradeLevel(isAi, curCarProps, CarPropertyType.Brakes);
 
 	    for (int i = 0; i < GetComponent<RCC_CarControllerV3>().allWheelColliders.Length; i++)
 	    {
 		    var wheel = GetComponent<RCC_CarControllerV3>().allWheelColliders[i];
 		    wheel.forwardFrictionCurve.stiffness += wheel.forwardFrictionCurve.stiffness *
-		                                      curPlayerData.First(x => x.upgradeType == CarPropertyType.Tires).Multiplier *
+		                                      upgradeSettings.First(x => x.upgradeType == CarPropertyType.Tires).Multiplier *
 		                                      GetUpgradeLevel(isAi, curCarProps,CarPropertyType.Tires);
 		    // Sideways stiffness is raised from its own value, the same way as the forward one
 		    // above.
 		    wheel.sidewaysFrictionCurve.stiffness += wheel.sidewaysFrictionCurve.stiffness *
-		                                            curPlayerData.First(x => x.upgradeType == CarPropertyType.Tires).Multiplier *
+		                                            upgradeSettings.First(x => x.upgradeType == CarPropertyType.Tires).Multiplier *
 		                                            GetUpgradeLevel(isAi, curCarProps,CarPropertyType.Tires);
 	    }
     }

@@ -128,15 +128,15 @@ public class GarageScreen : MenuScreen
     /// </summary>
     void BuyCar()
     {
-        CarProps tmp = DataContainer.instance.playerData.carsData.cars.First(x => x.carType == DataContainer.instance.playerData.CurrentCarCategory)
+        CarProps car = DataContainer.instance.playerData.carsData.cars.First(x => x.carType == DataContainer.instance.playerData.CurrentCarCategory)
                .cars[_currentCar];
 
         // Discounted price, e.g. Price 1000 at 20% gives 1000 - 10 * 20 = 800. The same expression
         // is used below, so the check and the charge agree.
-        if (DataContainer.instance.playerData.Gold >= tmp.Price - tmp.Price / 100f * _discountValue)
+        if (DataContainer.instance.playerData.Gold >= car.Price - car.Price / 100f * _discountValue)
         {
-            tmp.Unlock = true;
-            DataContainer.instance.playerData.Gold -= tmp.Price - tmp.Price / 100f * _discountValue;
+            car.Unlock = true;
+            DataContainer.instance.playerData.Gold -= car.Price - car.Price / 100f * _discountValue;
             // Re-selecting the car after unlock makes it the current car and swaps Buy for
             // Upgrade.
             SetCurrentCar(_currentCar);

@@ -32,16 +32,16 @@ public class MapButton : MonoBehaviour
     public void Init()
     {
         int id = this.transform.GetSiblingIndex();
-        Map[] mmm = DataContainer.instance.playerData.mapsData.maps;
+        Map[] maps = DataContainer.instance.playerData.mapsData.maps;
         // The first map is always forced unlocked, even in saved data.
         if (id == 0)
         {
-            mmm[id].Unlock = true;
+            maps[id].Unlock = true;
         }
         // Tiles beyond the saved map count keep their default locked state.
-        if(id >= mmm.Length) return;
-        _mapKey = mmm[id].MapKey;
-        _unlock = mmm[id].Unlock;
+        if(id >= maps.Length) return;
+        _mapKey = maps[id].MapKey;
+        _unlock = maps[id].Unlock;
         _lockImage.enabled = !_unlock;
         LoadMapBtn.gameObject.SetActive(_unlock);
         if (_unlock) DlcDownloader.DisplayInfoOff();

@@ -116,7 +116,7 @@ public class OffroadCarController : MonoBehaviour
         for(int i = 0; i < dirtParaicles.Length; i++)
         {
             dirtParaicles[i].gameObject.SetActive(true);
-            // The objects stay active with emission off. SmokeWeedEveryday switches emission while
+            // The objects stay active with emission off. UpdateDirtParticles switches emission while
             // driving in dirt.
             dirtParaicles[i].enableEmission = false;
         }
@@ -192,7 +192,7 @@ public class OffroadCarController : MonoBehaviour
     void Update()
     {
         DirtLogics();
-        SmokeWeedEveryday();
+        UpdateDirtParticles();
     }
 
 
@@ -264,7 +264,7 @@ public class OffroadCarController : MonoBehaviour
     /// In dirt, emission runs from speed 0.1 up to below 40. Gas above 0.05 gives rate 25 with
     /// smaller, slower particles; otherwise rate 5 with larger ones.
     /// </summary>
-    public void SmokeWeedEveryday()
+    public void UpdateDirtParticles()
     {
         if (inDirt)
         {

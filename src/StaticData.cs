@@ -59,7 +59,7 @@ public static class StaticData
     /// </summary>
     public static float GetRivalModeReward(int curMission, int placeOnFinish)
     {
-        float rewardForFirstPlace;
+        float rewardForPlace;
         
         float reward1 = 0; 
         float reward2 = 0; 
@@ -111,21 +111,21 @@ public static class StaticData
         {
             case 1:
                 Debug.Log("rewardFirst");
-                rewardForFirstPlace = reward1;
+                rewardForPlace = reward1;
                 break;
             case 2:
                 Debug.Log("rewardSecond");
-                rewardForFirstPlace = reward2;
+                rewardForPlace = reward2;
                 break;
             case 3:
                 Debug.Log("rewardThird");
-                rewardForFirstPlace = reward3;
+                rewardForPlace = reward3;
                 break;
             default:
                 Debug.Log("consolationReward");
-                rewardForFirstPlace = consolationReward;
+                rewardForPlace = consolationReward;
                 break;
         }
-        return rewardForFirstPlace;
+        return rewardForPlace;
     }
 }

@@ -19,14 +19,14 @@ public class Tool : MonoBehaviour
         {
             foreach (SpawnPoint spawnPoint in mapTransform.GetComponent<GameMission>().spawnPoints)
             {
-                var temp = Instantiate(_pref);
-                temp.transform.localScale *= _scaleFactor;
+                var copy = Instantiate(_pref);
+                copy.transform.localScale *= _scaleFactor;
                 // Scale is set before parenting and SetParent keeps world scale, so the factor
                 // holds whatever the spawn point's own scale.
-                temp.transform.SetParent(spawnPoint.transform);
-                temp.transform.localPosition = Vector3.zero;
+                copy.transform.SetParent(spawnPoint.transform);
+                copy.transform.localPosition = Vector3.zero;
 
-                temp.transform.rotation = spawnPoint.transform.rotation;
+                copy.transform.rotation = spawnPoint.transform.rotation;
             }
         }
     } 

@@ -80,10 +80,10 @@ namespace VALRABEX.Plugins.RewardSpin
         void Subscribe()
         {
             if (_subscribe) return;
-            var features = FindObjectsOfType<EarnButton>();
-            foreach (var feature in features)
+            var earnButtons = FindObjectsOfType<EarnButton>();
+            foreach (var earnButton in earnButtons)
             {
-                if (feature.subscribe)
+                if (earnButton.subscribe)
                 {
                     return;
                 }
@@ -207,7 +207,7 @@ namespace VALRABEX.Plugins.RewardSpin
             if (active)
             {
                 panel.SetActive(true);
-                var features = FindObjectsOfType<EarnButton>();
+                var earnButtons = FindObjectsOfType<EarnButton>();
             }
             else
             {
