@@ -112,7 +112,6 @@ public class OffroadCarController : MonoBehaviour
     void Start()
     {
 
-        Transform dirtSmokeParticles = transform.Find("DirtParticles");
         for(int i = 0; i < dirtParaicles.Length; i++)
         {
             dirtParaicles[i].gameObject.SetActive(true);

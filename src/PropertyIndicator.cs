@@ -62,9 +62,7 @@ public class PropertyIndicator : MonoBehaviour
 
     float GetUpgradeValue(CarProps car)
     {
-        float value = GetUpgradeLevel(car) * GetUpgradeStep(PropertyType);
-
-        return value;
+        return GetUpgradeLevel(car) * GetUpgradeStep(PropertyType);
     }
 
     int GetUpgradeLevel(CarProps car)

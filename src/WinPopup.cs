@@ -106,7 +106,7 @@ public class WinPopup : PopupPanel
 			// The gold is credited here each time the popup opens. The same amount is kept in
 			// reward so a watched ad can add it a second time.
 			RewardLabel.text = StaticData.GetTimeModeReward(DataContainer.instance.playerData.CurrentMission, win: true).ToString();
-			DataContainer.instance.playerData.Gold += (int)StaticData.GetTimeModeReward(DataContainer.instance.playerData.CurrentMission, win: true);
+			DataContainer.instance.playerData.Gold += StaticData.GetTimeModeReward(DataContainer.instance.playerData.CurrentMission, win: true);
 			reward = (int)StaticData.GetTimeModeReward(DataContainer.instance.playerData.CurrentMission, win: true);
 			Debug.Log("WIN GOLD TIME");
 		}
@@ -114,7 +114,7 @@ public class WinPopup : PopupPanel
 		{
 			rivalModeContainer.SetActive(true);
 			RewardLabel.text = StaticData.GetRivalModeReward(DataContainer.instance.playerData.CurrentMission, RivalsModeManager.Instance.ourPlace).ToString();
-			DataContainer.instance.playerData.Gold += (int)StaticData.GetRivalModeReward(DataContainer.instance.playerData.CurrentMission, RivalsModeManager.Instance.ourPlace);
+			DataContainer.instance.playerData.Gold += StaticData.GetRivalModeReward(DataContainer.instance.playerData.CurrentMission, RivalsModeManager.Instance.ourPlace);
 			YourTime.text = TimeModeManager.FormatTime(RivalsModeManager.Instance.Timer);
 			YourPlace.text = RivalsModeManager.GetFormatPlace(RivalsModeManager.Instance.ourPlace);
 			Debug.Log("WIN GOLD RIVALS");

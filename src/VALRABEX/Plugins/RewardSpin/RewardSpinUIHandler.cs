@@ -207,7 +207,6 @@ namespace VALRABEX.Plugins.RewardSpin
             if (active)
             {
                 panel.SetActive(true);
-                var earnButtons = FindObjectsOfType<EarnButton>();
             }
             else
             {

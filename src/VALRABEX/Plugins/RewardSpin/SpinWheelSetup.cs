@@ -36,7 +36,7 @@ namespace VALRABEX.Plugins.RewardSpin
         {
             if (useChances)
             {
-                int rand = UnityEngine.Random.Range(0, (Int32)GetTotalChanceSum());
+                int rand = UnityEngine.Random.Range(0, GetTotalChanceSum());
                 int chancer = 0;
 
                 for (int i = 0; i < rewardsList.Length; i++)
